@@ -57,6 +57,10 @@ public partial class MainPage : ContentPage
     public MainPage()
     {
         InitializeComponent();
+        RecentlyAiredShowsItem.ItemsSource = RecentlyAiredShows;
+        NewReleaseShowsItem.ItemsSource = NewReleaseShows;
+        ActionMoviesItem.ItemsSource = ActionMovies;
+        LoadData();
 
         // Accepts a server certificate only when the platform reports no policy errors, so any
         // chain or name mismatch fails the request.

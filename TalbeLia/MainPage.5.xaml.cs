@@ -8,6 +8,7 @@ using System.Net;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Microsoft.Maui.Graphics;
+using TalbeLia.Models;
 
 namespace TalbeLia
 {
@@ -45,12 +46,6 @@ namespace TalbeLia
             { "TV5", "UUcWdb-gXtH5u9Ot3sZWfy3A" },
             { "PBA", "UUFryQ3xS7gjHcRwCg_zS5JA" }
         };
-
-        public MainPage()
-        {
-            InitializeComponent();
-            LoadData();
-        }
 
         private async void LoadData()
         {

@@ -6,6 +6,7 @@ using System.Net;
 using System.Threading.Tasks;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
+using TalbeLia.Views;
 
 namespace TalbeLia
 {
@@ -20,14 +21,6 @@ namespace TalbeLia
         public ObservableCollection<ShowData> ActionMovies { get; } = new ObservableCollection<ShowData>();
 
         public bool IsOffline { get; set; }
-
-        public MainPage()
-        {
-            InitializeComponent();
-            RecentlyAiredShowsItem.ItemsSource = RecentlyAiredShows;
-            NewReleaseShowsItem.ItemsSource = NewReleaseShows;
-            ActionMoviesItem.ItemsSource = ActionMovies;
-        }
 
         private static DataTemplate CreatePosterTemplate()
         {
@@ -199,6 +192,11 @@ namespace TalbeLia
                 }
             }
             return combinedData;
+        }
+
+        private static List<ShowData> ShuffleList(List<ShowData> shows)
+        {
+            return shows.OrderBy(show => Random.Shared.Next()).ToList();
         }
 
 

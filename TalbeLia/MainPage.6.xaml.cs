@@ -5,7 +5,6 @@ using Microsoft.Maui.Controls;
 using Microsoft.Maui.Graphics;
 using Newtonsoft.Json;
 using System.Collections.Concurrent;
-using TalbeLia.LiveStreamingService;
 using TalbeLia.Models;
 using TalbeLia.Views;
 using Path = System.IO.Path;

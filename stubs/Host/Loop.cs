@@ -1,0 +1,73 @@
+// Stand-in for the platform's main thread: one loop that runs what is dispatched to it, with
+// dispatcher timers and a SynchronizationContext that brings awaits back to it.
+using System.Collections.Concurrent;
+using Microsoft.Maui.Dispatching;
+
+namespace Host;
+
+public sealed class Loop : IDispatcher, IDispatcherProvider
+{
+    readonly BlockingCollection<Action> queue = new();
+    readonly Thread thread;
+
+    public Loop(Action<Exception> crashed)
+    {
+        thread = new Thread(() =>
+        {
+            SynchronizationContext.SetSynchronizationContext(new Context(this));
+            foreach (var action in queue.GetConsumingEnumerable())
+            {
+                try { action(); }
+                catch (Exception e) { crashed(e); }
+            }
+        }) { Name = "main", IsBackground = true };
+        thread.Start();
+    }
+
+    public bool IsDispatchRequired => Thread.CurrentThread != thread;
+    public bool Dispatch(Action action) { queue.Add(action); return true; }
+    public bool DispatchDelayed(TimeSpan delay, Action action)
+    {
+        Task.Delay(delay).ContinueWith(_ => Dispatch(action));
+        return true;
+    }
+    public IDispatcherTimer CreateTimer() => new Timer(this);
+    public IDispatcher GetForCurrentThread() => this;
+
+    // Runs an action on the loop and waits for it; what it throws reaches the loop, not the caller.
+    public void Invoke(Action action)
+    {
+        using var done = new ManualResetEventSlim();
+        Dispatch(() => { try { action(); } finally { done.Set(); } });
+        done.Wait();
+    }
+
+    sealed class Context(Loop loop) : SynchronizationContext
+    {
+        public override void Post(SendOrPostCallback callback, object state) => loop.Dispatch(() => callback(state));
+        public override void Send(SendOrPostCallback callback, object state)
+        {
+            if (loop.IsDispatchRequired) loop.Invoke(() => callback(state)); else callback(state);
+        }
+        public override SynchronizationContext CreateCopy() => this;
+    }
+
+    sealed class Timer(Loop loop) : IDispatcherTimer
+    {
+        System.Threading.Timer timer;
+        public TimeSpan Interval { get; set; }
+        public bool IsRepeating { get; set; } = true;
+        public bool IsRunning => timer != null;
+        public event EventHandler Tick;
+        public void Start() => timer ??= new System.Threading.Timer(_ => loop.Dispatch(() =>
+        {
+            if (!IsRepeating) Stop();
+            Tick?.Invoke(this, EventArgs.Empty);
+        }), null, Interval, Interval);
+        public void Stop()
+        {
+            timer?.Dispose();
+            timer = null;
+        }
+    }
+}
