@@ -66,20 +66,23 @@ namespace TalbeLia
 		}
 		/// <summary>
 		/// The weekday handlers differ only in the theday value and which button is highlighted.
-		/// Listtitle is not rebound here, so it keeps the titles from the last opensched load.
+		/// Like opensched, each fills the three parallel lists together.
 		/// </summary>
 		private async void monday(object sender, EventArgs e){
 			List<string> hours = new List<string>();
 			List<string> images = new List<string>();
+			List<string> titles = new List<string>();
 			var WC = new System.Net.WebClient();
 			var apidata = JArray.Parse(WC.DownloadString(urllink+"admin/apischedule.php?theday=1"));
             for(int i=0; i<apidata.Count(); ++i)
 			{
 				hours.Add((string) apidata[i]["thehour"]+":"+(string) apidata[i]["minute"]+(string) apidata[i]["ampm"]);
 				images.Add((string) apidata[i]["imglink"]);
+				titles.Add((string) apidata[i]["showtitle"]);
 			}
 			ListLabel.ItemsSource=hours;
 			ListImg.ItemsSource=images;
+			Listtitle.ItemsSource=titles;
 			// Exactly one day button ends up DodgerBlue and the other six are reset to MediumBlue.
 			mondaybtn.Background=Colors.DodgerBlue;
 			tuesdaybtn.Background=Colors.MediumBlue;
@@ -92,15 +95,18 @@ namespace TalbeLia
 		private async void tuesday(object sender, EventArgs e){
 			List<string> hours = new List<string>();
 			List<string> images = new List<string>();
+			List<string> titles = new List<string>();
 			var WC = new System.Net.WebClient();
 			var apidata = JArray.Parse(WC.DownloadString(urllink+"admin/apischedule.php?theday=2"));
             for(int i=0; i<apidata.Count(); ++i)
 			{
 				hours.Add((string) apidata[i]["thehour"]+":"+(string) apidata[i]["minute"]+(string) apidata[i]["ampm"]);
 				images.Add((string) apidata[i]["imglink"]);
+				titles.Add((string) apidata[i]["showtitle"]);
 			}
 			ListLabel.ItemsSource=hours;
 			ListImg.ItemsSource=images;
+			Listtitle.ItemsSource=titles;
 			mondaybtn.Background=Colors.MediumBlue;
 			tuesdaybtn.Background=Colors.DodgerBlue;
 			wednesdaybtn.Background=Colors.MediumBlue;
@@ -112,15 +118,18 @@ namespace TalbeLia
 		private async void wednesday(object sender, EventArgs e){
 			List<string> hours = new List<string>();
 			List<string> images = new List<string>();
+			List<string> titles = new List<string>();
 			var WC = new System.Net.WebClient();
 			var apidata = JArray.Parse(WC.DownloadString(urllink+"admin/apischedule.php?theday=3"));
             for(int i=0; i<apidata.Count(); ++i)
 			{
 				hours.Add((string) apidata[i]["thehour"]+":"+(string) apidata[i]["minute"]+(string) apidata[i]["ampm"]);
 				images.Add((string) apidata[i]["imglink"]);
+				titles.Add((string) apidata[i]["showtitle"]);
 			}
 			ListLabel.ItemsSource=hours;
 			ListImg.ItemsSource=images;
+			Listtitle.ItemsSource=titles;
 			mondaybtn.Background=Colors.MediumBlue;
 			tuesdaybtn.Background=Colors.MediumBlue;
 			wednesdaybtn.Background=Colors.DodgerBlue;
@@ -132,15 +141,18 @@ namespace TalbeLia
 		private async void thursday(object sender, EventArgs e){
 			List<string> hours = new List<string>();
 			List<string> images = new List<string>();
+			List<string> titles = new List<string>();
 			var WC = new System.Net.WebClient();
 			var apidata = JArray.Parse(WC.DownloadString(urllink+"admin/apischedule.php?theday=4"));
             for(int i=0; i<apidata.Count(); ++i)
 			{
 				hours.Add((string) apidata[i]["thehour"]+":"+(string) apidata[i]["minute"]+(string) apidata[i]["ampm"]);
 				images.Add((string) apidata[i]["imglink"]);
+				titles.Add((string) apidata[i]["showtitle"]);
 			}
 			ListLabel.ItemsSource=hours;
 			ListImg.ItemsSource=images;
+			Listtitle.ItemsSource=titles;
 			mondaybtn.Background=Colors.MediumBlue;
 			tuesdaybtn.Background=Colors.MediumBlue;
 			wednesdaybtn.Background=Colors.MediumBlue;
@@ -152,15 +164,18 @@ namespace TalbeLia
 		private async void friday(object sender, EventArgs e){
 			List<string> hours = new List<string>();
 			List<string> images = new List<string>();
+			List<string> titles = new List<string>();
 			var WC = new System.Net.WebClient();
 			var apidata = JArray.Parse(WC.DownloadString(urllink+"admin/apischedule.php?theday=5"));
             for(int i=0; i<apidata.Count(); ++i)
 			{
 				hours.Add((string) apidata[i]["thehour"]+":"+(string) apidata[i]["minute"]+(string) apidata[i]["ampm"]);
 				images.Add((string) apidata[i]["imglink"]);
+				titles.Add((string) apidata[i]["showtitle"]);
 			}
 			ListLabel.ItemsSource=hours;
 			ListImg.ItemsSource=images;
+			Listtitle.ItemsSource=titles;
 			mondaybtn.Background=Colors.MediumBlue;
 			tuesdaybtn.Background=Colors.MediumBlue;
 			wednesdaybtn.Background=Colors.MediumBlue;
@@ -172,15 +187,18 @@ namespace TalbeLia
 		private async void saturday(object sender, EventArgs e){
 			List<string> hours = new List<string>();
 			List<string> images = new List<string>();
+			List<string> titles = new List<string>();
 			var WC = new System.Net.WebClient();
 			var apidata = JArray.Parse(WC.DownloadString(urllink+"admin/apischedule.php?theday=6"));
             for(int i=0; i<apidata.Count(); ++i)
 			{
 				hours.Add((string) apidata[i]["thehour"]+":"+(string) apidata[i]["minute"]+(string) apidata[i]["ampm"]);
 				images.Add((string) apidata[i]["imglink"]);
+				titles.Add((string) apidata[i]["showtitle"]);
 			}
 			ListLabel.ItemsSource=hours;
 			ListImg.ItemsSource=images;
+			Listtitle.ItemsSource=titles;
 			mondaybtn.Background=Colors.MediumBlue;
 			tuesdaybtn.Background=Colors.MediumBlue;
 			wednesdaybtn.Background=Colors.MediumBlue;
@@ -192,15 +210,18 @@ namespace TalbeLia
 		private async void sunday(object sender, EventArgs e){
 			List<string> hours = new List<string>();
 			List<string> images = new List<string>();
+			List<string> titles = new List<string>();
 			var WC = new System.Net.WebClient();
 			var apidata = JArray.Parse(WC.DownloadString(urllink+"admin/apischedule.php?theday=0"));
             for(int i=0; i<apidata.Count(); ++i)
 			{
 				hours.Add((string) apidata[i]["thehour"]+":"+(string) apidata[i]["minute"]+(string) apidata[i]["ampm"]);
 				images.Add((string) apidata[i]["imglink"]);
+				titles.Add((string) apidata[i]["showtitle"]);
 			}
 			ListLabel.ItemsSource=hours;
 			ListImg.ItemsSource=images;
+			Listtitle.ItemsSource=titles;
 			mondaybtn.Background=Colors.MediumBlue;
 			tuesdaybtn.Background=Colors.MediumBlue;
 			wednesdaybtn.Background=Colors.MediumBlue;

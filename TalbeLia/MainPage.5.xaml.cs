@@ -206,6 +206,7 @@ namespace TalbeLia
                     });
                 }
             }
+            FeaturedSection.Content = featuredList;
         }
 
         /// <summary>

@@ -61,6 +61,8 @@ public partial class MainPage : ContentPage
         NewReleaseShowsItem.ItemsSource = NewReleaseShows;
         ActionMoviesItem.ItemsSource = ActionMovies;
         LoadData();
+        Listtitle.ItemTemplate = CreateItemTemplate();
+        ListImg.ItemTemplate = CreatePosterTemplate();
 
         // Accepts a server certificate only when the platform reports no policy errors, so any
         // chain or name mismatch fails the request.
@@ -218,6 +220,7 @@ public partial class MainPage : ContentPage
         // scale.
         int appendseconds = ((DateTime.Now.Minute)*60)+(DateTime.Now.Second);
         starttime = ((DateTime.Now.Minute)*60)+(DateTime.Now.Second);
+        watchstart = appendseconds;
 
 
         string nowplayingurl = urllink + "admin/nowplaying.php?day=" + theday.ToString() + "&hour=" + theHour.ToString() + "&minute=" + theMinute.ToString();
@@ -335,15 +338,18 @@ public partial class MainPage : ContentPage
 
                 string adcountlink1 = urllink + "admin/adcounter.php?adtitle=";
                 string adcontenttemplate = "";
-                // The day is sent as the full DateTime.Date text, not the day number.
-                string counteradurl = adcountlink1 + (string)adsarray[adnumber]["adtitle"] + "&adthemonth=" + System.DateTime.Now.Month.ToString() + "&adtheday=" + DateTime.Now.Date.ToString() + "&adthehour=" + System.DateTime.Now.Hour.ToString();
+                string counteradurl = adcountlink1 + (string)adsarray[adnumber]["adtitle"] + "&adthemonth=" + System.DateTime.Now.Month.ToString() + "&adtheday=" + DateTime.Now.Day.ToString() + "&adthehour=" + System.DateTime.Now.Hour.ToString();
 
                 using (WebClient wc = new WebClient())
                 {
                     wc.UploadString(counteradurl, adcontenttemplate);
                 }
-            // Unlike AdPlaycontrol, this increment does not wrap, so adnumber can pass 41 here.
             adnumber = adnumber + 1;
+
+            if (adnumber > 41)
+            {
+                adnumber = 0;
+            }
         }
 
             string contentcounter = (urllink + "admin/contentcount.php?showtitle=");
@@ -367,6 +373,7 @@ public partial class MainPage : ContentPage
 
         
             DeviceDisplay.Current.KeepScreenOn = false;
+            running = false;
             playerframe.IsVisible = false;
             MyPlayer.Stop();
             MyPlayer.Source = "";

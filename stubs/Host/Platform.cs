@@ -80,12 +80,15 @@ public sealed class Platform
     void Show(Page page)
     {
         output.WriteLine("pages: " + string.Join(" > ", navigation.Navigation.NavigationStack.Select(p => p.GetType().Name)));
-        Describe(page);
+        Describe(page, null);
         output.WriteLine("KeepScreenOn: " + Tablet.KeepScreenOn);
     }
 
-    void Describe(Element element)
+    // Each visible element that shows something, under its name or the name of the nearest named
+    // element that holds it.
+    void Describe(Element element, string owner)
     {
+        owner = element.StyleId ?? owner;
         if (element is VisualElement { IsVisible: false }) return;
         string text = element switch
         {
@@ -99,8 +102,8 @@ public sealed class Platform
             ItemsView or ListView => string.Join(" | ", Items(element).Select(item => item is ShowData show ? show.showtitle : item?.ToString())),
             _ => null
         };
-        if (element.StyleId != null && text != null) output.WriteLine($"{element.StyleId}: {text}");
-        foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>()) Describe(child);
+        if (owner != null && text != null) output.WriteLine($"{owner}: {text}");
+        foreach (var child in ((IVisualTreeElement)element).GetVisualChildren().OfType<Element>()) Describe(child, owner);
     }
 
     static string Source(ImageSource source) => source switch
