@@ -52,22 +52,34 @@ public sealed class Loop : IDispatcher, IDispatcherProvider
         public override SynchronizationContext CreateCopy() => this;
     }
 
+    // Each running timer sleeps on a thread of its own, which keeps to the clock that
+    // libfaketime moves, and dispatches its ticks to the loop.
     sealed class Timer(Loop loop) : IDispatcherTimer
     {
-        System.Threading.Timer timer;
+        int started;
         public TimeSpan Interval { get; set; }
         public bool IsRepeating { get; set; } = true;
-        public bool IsRunning => timer != null;
+        public bool IsRunning { get; private set; }
         public event EventHandler Tick;
-        public void Start() => timer ??= new System.Threading.Timer(_ => loop.Dispatch(() =>
+        public void Start()
         {
-            if (!IsRepeating) Stop();
-            Tick?.Invoke(this, EventArgs.Empty);
-        }), null, Interval, Interval);
-        public void Stop()
-        {
-            timer?.Dispose();
-            timer = null;
+            if (IsRunning) return;
+            IsRunning = true;
+            int run = ++started;
+            new Thread(() =>
+            {
+                while (run == started && IsRunning)
+                {
+                    Thread.Sleep(Interval);
+                    loop.Dispatch(() =>
+                    {
+                        if (run != started || !IsRunning) return;
+                        if (!IsRepeating) Stop();
+                        Tick?.Invoke(this, EventArgs.Empty);
+                    });
+                }
+            }) { IsBackground = true }.Start();
         }
+        public void Stop() => IsRunning = false;
     }
 }

@@ -14,3 +14,5 @@ while ((line = Console.ReadLine()) != null && line.Trim() != "quit")
     if (line.StartsWith("wait ")) Thread.Sleep(TimeSpan.FromSeconds(double.Parse(line[5..])));
     else if (line.Trim().Length > 0) platform.Do(line);
 }
+// Ends the app as a platform does, whatever threads it still runs.
+Environment.Exit(0);

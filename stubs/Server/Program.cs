@@ -38,8 +38,10 @@ int OnAir(List<(int Hour, int Min, JsonNode Show)> slots, int hour, int min) =>
     slots.FindLastIndex(s => s.Hour * 60 + s.Min <= hour * 60 + min);
 
 // Paths are matched with repeated slashes folded, so "base//admin/..." answers as "base/admin/...".
+// Each connection serves one request, so no client keeps a tunnel that the server has dropped.
 app.Use((context, next) =>
 {
+    context.Response.Headers.Connection = "close";
     context.Request.Path = new PathString(Regex.Replace(context.Request.Path.Value ?? "/", "/{2,}", "/"));
     return next();
 });
