@@ -176,7 +176,7 @@ namespace TalbeLia
 
                 // Load template
                 var viewCell = (ViewCell)CreateFeaturedSectionTemplate().CreateContent();
-                viewCell.BindingContext = video;
+                viewCell.View.BindingContext = video;
                 sectionDiv.Children.Add(viewCell.View);
 
                 featuredList.Children.Add(sectionDiv);
