@@ -1,7 +1,6 @@
 // Stand-in for the platform MAUI runs on, an Android tablet: it starts the app as a platform
 // does, gives its window and pages minimal handlers, shows dialogs as text and takes typed
 // commands. It draws nothing; `show` prints what the screen holds.
-using System.Collections;
 using CommunityToolkit.Maui.Views;
 using Microsoft.Extensions.DependencyInjection;
 using Microsoft.Maui.Controls.Internals;
@@ -55,8 +54,8 @@ public sealed class Platform
             {
                 case "show": Show(page); break;
                 case "tap" when words.Length == 2: Tap(Find(page, words[1])); break;
-                case "tap": Tap(ItemView(Find(page, words[1]), Index(words))); break;
-                case "select": ((SelectableItemsView)Find(page, words[1])).SelectedItem = Items(Find(page, words[1]))[Index(words)]; break;
+                case "tap": Tap(ItemView(Find(page, words[1]), words)); break;
+                case "select": ((SelectableItemsView)Find(page, words[1])).SelectedItem = Item(Find(page, words[1]), words); break;
                 case "type": ((Entry)Find(page, words[1])).Text = words.Length > 2 ? words[2] : ""; break;
                 case "yes" or "no" when dialog != null: dialog.SetResult(words[0] == "yes"); break;
                 case "network": Network.NetworkAccess = words[1] == "on" ? NetworkAccess.Internet : NetworkAccess.None; break;
@@ -118,19 +117,24 @@ public sealed class Platform
 
     static Element Find(Page page, string name) => page.FindByName(name) as Element ?? throw new Refused("no element " + name);
 
-    static int Index(string[] words) => words.Length > 2 && int.TryParse(words[2], out int index) ? index : throw new Refused("which item?");
+    // The item that the command's index names.
+    static object Item(Element list, string[] words)
+    {
+        var items = Items(list);
+        return words.Length > 2 && int.TryParse(words[2], out int index) && index >= 0 && index < items.Count
+            ? items[index] : throw new Refused("no such item in " + words[1]);
+    }
 
     static List<object> Items(Element list) =>
         ((list as ItemsView)?.ItemsSource ?? (list as ListView)?.ItemsSource ?? Array.Empty<object>()).Cast<object>().ToList();
 
     // The view the list's ItemTemplate makes for one of its items, as the list would show it.
-    static Element ItemView(Element list, int index)
+    static Element ItemView(Element list, string[] words)
     {
-        var items = Items(list);
-        if (index < 0 || index >= items.Count) throw new Refused("no item " + index);
+        var item = Item(list, words);
         var template = (list as ItemsView)?.ItemTemplate ?? (list as ListView)?.ItemTemplate ?? throw new Refused("its items have no buttons");
         var content = (BindableObject)template.CreateContent();
-        content.BindingContext = items[index];
+        content.BindingContext = item;
         return content is ViewCell cell ? cell.View : (Element)content;
     }
 
