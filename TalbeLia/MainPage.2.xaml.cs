@@ -6,7 +6,7 @@ namespace TalbeLia
     public partial class MainPage : ContentPage
     {
 
-        public void opensched(object sender, EventArgs e){
+        public async void opensched(object sender, EventArgs e){
 		    // Each tap toggles the frame. Hiding it leaves the lists bound, and showing it again
 		    // reloads today's schedule.
 		    if(schedframe.IsVisible==false){
@@ -14,8 +14,8 @@ namespace TalbeLia
 				// Casting DayOfWeek gives 0 for Sunday through 6 for Saturday. These are the same
 				// numbers the day handlers send as theday, so sunday() sends 0.
 				int today = (int) DateTime.Now.DayOfWeek;
-				// Only today's button is set to DodgerBlue here. The other buttons keep whatever
-				// colour they already had.
+				// Every day button is reset to MediumBlue, then today's is set to DodgerBlue.
+				foreach (var daybtn in new[] { sundaybtn, mondaybtn, tuesdaybtn, wednesdaybtn, thursdaybtn, fridaybtn, saturdaybtn }) daybtn.Background=Colors.MediumBlue;
 				switch(today){
 					case 0:
 						sundaybtn.Background=Colors.DodgerBlue;
@@ -44,9 +44,11 @@ namespace TalbeLia
 				List<string> hours = new List<string>();
 				List<string> images = new List<string>();
 				List<string> titles = new List<string>();
-				var WC = new System.Net.WebClient();
+				using var WC = new System.Net.WebClient();
                 // The day is sent as a bare number, for example theday=3 for Wednesday.
-                var apidata = JArray.Parse(WC.DownloadString("https://streamguide.example/admin/apischedule.php?theday="+ today));
+                JArray apidata;
+                try { apidata = JArray.Parse(await WC.DownloadStringTaskAsync("https://streamguide.example/admin/apischedule.php?theday="+ today)); }
+                catch (System.Net.WebException) { await DisplayAlert("WARNING", "Please check your internet connection. ", "Cancel"); return; }
     
 				for(int i=0; i<apidata.Count(); ++i)
 				{
@@ -72,8 +74,10 @@ namespace TalbeLia
 			List<string> hours = new List<string>();
 			List<string> images = new List<string>();
 			List<string> titles = new List<string>();
-			var WC = new System.Net.WebClient();
-			var apidata = JArray.Parse(WC.DownloadString(urllink+"admin/apischedule.php?theday=1"));
+			using var WC = new System.Net.WebClient();
+			JArray apidata;
+			try { apidata = JArray.Parse(await WC.DownloadStringTaskAsync(urllink+"admin/apischedule.php?theday=1")); }
+			catch (System.Net.WebException) { await DisplayAlert("WARNING", "Please check your internet connection. ", "Cancel"); return; }
             for(int i=0; i<apidata.Count(); ++i)
 			{
 				hours.Add((string) apidata[i]["thehour"]+":"+(string) apidata[i]["minute"]+(string) apidata[i]["ampm"]);
@@ -96,8 +100,10 @@ namespace TalbeLia
 			List<string> hours = new List<string>();
 			List<string> images = new List<string>();
 			List<string> titles = new List<string>();
-			var WC = new System.Net.WebClient();
-			var apidata = JArray.Parse(WC.DownloadString(urllink+"admin/apischedule.php?theday=2"));
+			using var WC = new System.Net.WebClient();
+			JArray apidata;
+			try { apidata = JArray.Parse(await WC.DownloadStringTaskAsync(urllink+"admin/apischedule.php?theday=2")); }
+			catch (System.Net.WebException) { await DisplayAlert("WARNING", "Please check your internet connection. ", "Cancel"); return; }
             for(int i=0; i<apidata.Count(); ++i)
 			{
 				hours.Add((string) apidata[i]["thehour"]+":"+(string) apidata[i]["minute"]+(string) apidata[i]["ampm"]);
@@ -119,8 +125,10 @@ namespace TalbeLia
 			List<string> hours = new List<string>();
 			List<string> images = new List<string>();
 			List<string> titles = new List<string>();
-			var WC = new System.Net.WebClient();
-			var apidata = JArray.Parse(WC.DownloadString(urllink+"admin/apischedule.php?theday=3"));
+			using var WC = new System.Net.WebClient();
+			JArray apidata;
+			try { apidata = JArray.Parse(await WC.DownloadStringTaskAsync(urllink+"admin/apischedule.php?theday=3")); }
+			catch (System.Net.WebException) { await DisplayAlert("WARNING", "Please check your internet connection. ", "Cancel"); return; }
             for(int i=0; i<apidata.Count(); ++i)
 			{
 				hours.Add((string) apidata[i]["thehour"]+":"+(string) apidata[i]["minute"]+(string) apidata[i]["ampm"]);
@@ -142,8 +150,10 @@ namespace TalbeLia
 			List<string> hours = new List<string>();
 			List<string> images = new List<string>();
 			List<string> titles = new List<string>();
-			var WC = new System.Net.WebClient();
-			var apidata = JArray.Parse(WC.DownloadString(urllink+"admin/apischedule.php?theday=4"));
+			using var WC = new System.Net.WebClient();
+			JArray apidata;
+			try { apidata = JArray.Parse(await WC.DownloadStringTaskAsync(urllink+"admin/apischedule.php?theday=4")); }
+			catch (System.Net.WebException) { await DisplayAlert("WARNING", "Please check your internet connection. ", "Cancel"); return; }
             for(int i=0; i<apidata.Count(); ++i)
 			{
 				hours.Add((string) apidata[i]["thehour"]+":"+(string) apidata[i]["minute"]+(string) apidata[i]["ampm"]);
@@ -165,8 +175,10 @@ namespace TalbeLia
 			List<string> hours = new List<string>();
 			List<string> images = new List<string>();
 			List<string> titles = new List<string>();
-			var WC = new System.Net.WebClient();
-			var apidata = JArray.Parse(WC.DownloadString(urllink+"admin/apischedule.php?theday=5"));
+			using var WC = new System.Net.WebClient();
+			JArray apidata;
+			try { apidata = JArray.Parse(await WC.DownloadStringTaskAsync(urllink+"admin/apischedule.php?theday=5")); }
+			catch (System.Net.WebException) { await DisplayAlert("WARNING", "Please check your internet connection. ", "Cancel"); return; }
             for(int i=0; i<apidata.Count(); ++i)
 			{
 				hours.Add((string) apidata[i]["thehour"]+":"+(string) apidata[i]["minute"]+(string) apidata[i]["ampm"]);
@@ -188,8 +200,10 @@ namespace TalbeLia
 			List<string> hours = new List<string>();
 			List<string> images = new List<string>();
 			List<string> titles = new List<string>();
-			var WC = new System.Net.WebClient();
-			var apidata = JArray.Parse(WC.DownloadString(urllink+"admin/apischedule.php?theday=6"));
+			using var WC = new System.Net.WebClient();
+			JArray apidata;
+			try { apidata = JArray.Parse(await WC.DownloadStringTaskAsync(urllink+"admin/apischedule.php?theday=6")); }
+			catch (System.Net.WebException) { await DisplayAlert("WARNING", "Please check your internet connection. ", "Cancel"); return; }
             for(int i=0; i<apidata.Count(); ++i)
 			{
 				hours.Add((string) apidata[i]["thehour"]+":"+(string) apidata[i]["minute"]+(string) apidata[i]["ampm"]);
@@ -211,8 +225,10 @@ namespace TalbeLia
 			List<string> hours = new List<string>();
 			List<string> images = new List<string>();
 			List<string> titles = new List<string>();
-			var WC = new System.Net.WebClient();
-			var apidata = JArray.Parse(WC.DownloadString(urllink+"admin/apischedule.php?theday=0"));
+			using var WC = new System.Net.WebClient();
+			JArray apidata;
+			try { apidata = JArray.Parse(await WC.DownloadStringTaskAsync(urllink+"admin/apischedule.php?theday=0")); }
+			catch (System.Net.WebException) { await DisplayAlert("WARNING", "Please check your internet connection. ", "Cancel"); return; }
             for(int i=0; i<apidata.Count(); ++i)
 			{
 				hours.Add((string) apidata[i]["thehour"]+":"+(string) apidata[i]["minute"]+(string) apidata[i]["ampm"]);
@@ -236,12 +252,15 @@ namespace TalbeLia
 			// parameter would throw at ToString below.
 			object ss =btn.CommandParameter;
 			detailsframe.IsVisible=true;
-			var WC = new System.Net.WebClient();
+			using var WC = new System.Net.WebClient();
 			// EscapeDataString keeps titles containing spaces, '&' or '=' from breaking the query
 			// string.
-			var apidata = JArray.Parse(WC.DownloadString("https://streamguide.example/admin/apidetails.php?showtitle="+Uri.EscapeDataString(ss.ToString())));
-            // Only the first element of the response is used. An empty array throws here, after
-            // the panel has already been made visible.
+			JArray apidata;
+			try { apidata = JArray.Parse(await WC.DownloadStringTaskAsync("https://streamguide.example/admin/apidetails.php?showtitle="+Uri.EscapeDataString(ss.ToString()))); }
+			catch (System.Net.WebException) { await DisplayAlert("WARNING", "Please check your internet connection. ", "Cancel"); return; }
+            // Only the first element of the response is used. An empty array leaves the panel,
+            // already made visible, blank.
+            if (apidata.Count == 0) return;
             detailsimg.Source=(string) apidata[0]["showimg"];
 			detailstitle.Text=(string) apidata[0]["showtitle"];
 			detailsyear.Text=(string) apidata[0]["showyear"];

@@ -44,7 +44,7 @@ namespace TalbeLia
 
         private async Task<string> FetchJsonAsync()
         {
-            WebClient client = new WebClient();
+            using WebClient client = new WebClient();
             // The GitHub contents API returns a JSON wrapper, not the file itself. The file body
             // is in its base64 "content" field, which ParseJson decodes.
             string json = await client.DownloadStringTaskAsync(@"https://api.github.com/repos/example-user/Project-Sample/contents/TalbeLia/Resources/showdata.json");
@@ -293,17 +293,23 @@ namespace TalbeLia
                 var shows = ParseJson(json);
                 foreach (var item in shows)
                 {
-                    // Only fetched items whose path equals one of these exact names are kept.
-                    // Matching is case-sensitive and needs the exact punctuation.
-                    if (item.path == "First Lady" || item.path == "Marry Me, Juliet" || item.path == "You're On My Register" ||
-                        item.path == "Once Upon A Star" || item.path == "Trillion Dollar Heir" || item.path == "My Benefactor: Sugar Series" ||
-                        item.path == "Glory Days" || item.path == "A Grander Vision"|| item.path == "Little Women" || item.path == "Checkmate")
+                    // Only fetched items whose show title equals one of these exact names are kept;
+                    // their path then picks the row. Matching is case-sensitive and needs the exact
+                    // punctuation.
+                    if (item.showtitle == "First Lady" || item.showtitle == "Marry Me, Juliet" || item.showtitle == "You're On My Register" ||
+                        item.showtitle == "Once Upon A Star" || item.showtitle == "Trillion Dollar Heir" || item.showtitle == "My Benefactor: Sugar Series" ||
+                        item.showtitle == "Glory Days" || item.showtitle == "A Grander Vision"|| item.showtitle == "Little Women" || item.showtitle == "Checkmate")
                     {
                         data.Add(item);
                     }
                 }
                 var shuffle = ShuffleList(data);
 
+                // The rows are filled again each time the page appears, so last time's items are
+                // removed first.
+                RecentlyAiredShows.Clear();
+                NewReleaseShows.Clear();
+                ActionMovies.Clear();
                 PopulateShows(shuffle);
                 // The binding context is set only after the collections are filled.
                 BindingContext = this;
@@ -323,10 +329,11 @@ namespace TalbeLia
 
                 // Clearing the selection lets the same poster be chosen again after returning from
                 // DetailsPage. The SelectionChanged this fires carries no ShowData, so the
-                // handlers' pattern check skips navigation.
+                // handlers' pattern check skips navigation, and the indicator they show is hidden.
                 RecentlyAiredShowsItem.SelectedItem = null;
                 NewReleaseShowsItem.SelectedItem = null;
                 ActionMoviesItem.SelectedItem = null;
+                loading.IsVisible = false;
 
                 // The selection handlers check content.IsVisible, so taps are ignored until this
                 // point is reached.
@@ -336,6 +343,7 @@ namespace TalbeLia
             catch (Exception ex)
             {
                 loaded.IsVisible = false;
+                loading.IsVisible = false;
                 content.IsVisible = true;
                 await DisplayAlert("WARNING", "Please check your internet connection. ", "Cancel");
             }
@@ -354,15 +362,16 @@ namespace TalbeLia
             if (Navigation != null)
             {
                 var title = imageButton.Source.ToString().Substring(6);
-                var cleantitle = imageButton.Source.ToString().Replace($"File: {title}", "");
+                // The button shows the item's poster, so its address picks the item.
+                var cleantitle = ((UriImageSource)imageButton.Source).Uri.OriginalString;
 
                 var data = CombinedTitlesAndPosters();
                 foreach (var item in data)
                 {
-                    if (item.title == cleantitle)
+                    if (item.image == cleantitle)
                     {
                         await Navigation.PushAsync(new DetailsPage(item));
-
+                        break;
                     }
                 }   
 

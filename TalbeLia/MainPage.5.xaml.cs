@@ -71,8 +71,7 @@ namespace TalbeLia
 
         private async Task<bool> LoadLatestVideos()
         {
-            // The catch wraps the whole loop, so an exception on any channel drops the videos
-            // already gathered and returns false.
+            // A channel whose request fails is skipped; the videos of the others are kept.
             try
             {
                 // Iterates a copy, so changes to ChannelPlaylists during the awaits cannot break
@@ -84,7 +83,15 @@ namespace TalbeLia
                 {
                     var channel = kvp.Key;
                     var playlistId = kvp.Value;
-                    var videos = await GetPlaylistVideos(playlistId);
+                    List<Video> videos = null;
+                    try
+                    {
+                        videos = await GetPlaylistVideos(playlistId);
+                    }
+                    catch (Exception ex)
+                    {
+                        Console.WriteLine(ex.Message);
+                    }
                     if (videos != null && videos.Count > 0)
                     {
                         // The request asks for maxResults=1, so this is the newest upload.
@@ -240,11 +247,11 @@ namespace TalbeLia
                     request.Headers.Add("User-Agent", $"{DeviceInfo.Name}/" + $"{DeviceInfo.Manufacturer} " + $"{DeviceInfo.Version}/" + apiKey);
                     request.Credentials = CredentialCache.DefaultCredentials;
 
-                    using (var response = (HttpWebResponse)request.GetResponse())
+                    using (var response = (HttpWebResponse)await request.GetResponseAsync())
                     using (var stream = response.GetResponseStream())
                     using (var reader = new System.IO.StreamReader(stream))
                     {
-                        string result = reader.ReadToEnd();
+                        string result = await reader.ReadToEndAsync();
                         // An empty body counts as a failure and falls through to the next key.
                         if (!string.IsNullOrEmpty(result))
                             return result;

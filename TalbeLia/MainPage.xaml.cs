@@ -355,7 +355,7 @@ public partial class MainPage : ContentPage
             string contentcounter = (urllink + "admin/contentcount.php?showtitle=");
 
             string contenttemplate = "";
-            contentcounter = contentcounter + (string)nplaying[0]["showtitle"];
+            contentcounter = contentcounter + HttpUtility.UrlEncode((string)nplaying[0]["showtitle"]);
             using (WebClient wc = new WebClient())
             {
             wc.UploadString(contentcounter, contenttemplate);
@@ -387,7 +387,7 @@ public partial class MainPage : ContentPage
             // gives 27 + 1 = 28.
             watchtotal = ((watchstop - watchstart)/60) + 1 ;
 
-            string apidatacollector = urllink + "admin/apidatacollect.php?showtitle=" + counttitle + "&episode=" + videoname + "&month=" + theMonth.ToString() + "&date=" + theDate.ToString() + "&day=" + theday.ToString() + "&hour=" + theHour.ToString() + "&watchstart=" + watchstart.ToString() + "&watchstop=" + watchstop.ToString() + "&watchtotal=" + watchtotal.ToString() + "&iplocation=" + urllink +"&device=" + device.ToString() ;
+            string apidatacollector = urllink + "admin/apidatacollect.php?showtitle=" + HttpUtility.UrlEncode(counttitle) + "&episode=" + HttpUtility.UrlEncode(videoname) + "&month=" + theMonth.ToString() + "&date=" + theDate.ToString() + "&day=" + theday.ToString() + "&hour=" + theHour.ToString() + "&watchstart=" + watchstart.ToString() + "&watchstop=" + watchstop.ToString() + "&watchtotal=" + watchtotal.ToString() + "&iplocation=" + urllink +"&device=" + device.ToString() ;
 
             string apidatatemplate = "";
             using (WebClient wc = new WebClient())
@@ -422,12 +422,12 @@ public partial class MainPage : ContentPage
 
     /// <summary>
     /// Runs on its own thread; every player or UI change goes through Dispatcher.Dispatch, and it
-    /// calls itself again after a one-second sleep.
+    /// repeats after a one-second sleep while running stays true.
     /// </summary>
     public void playertimer()
     {
 
-        if (!running) return;
+        while (running) {
 
         WebClient webclient = new WebClient ();
 
@@ -575,7 +575,7 @@ public partial class MainPage : ContentPage
                         string contentcounter = (urllink + "admin/contentcount.php?showtitle=");
 
                         string contenttemplate = "";
-                        contentcounter = contentcounter + (string)nplaying[0]["showtitle"];
+                        contentcounter = contentcounter + HttpUtility.UrlEncode((string)nplaying[0]["showtitle"]);
                         using (WebClient wc = new WebClient())
                         {
                         wc.UploadString(contentcounter, contenttemplate);
@@ -591,7 +591,7 @@ public partial class MainPage : ContentPage
                         watchstop = (DateTime.Now.Minute)*60+DateTime.Now.Second; 
                         watchtotal = ((watchstop - watchstart)/60) + 1 ;
 
-                            string apidatacollector = urllink +"admin/apidatacollect.php?showtitle=" + counttitle + "&episode=" + videoname + "&month=" + themonth.ToString() + "&date=" + thedate.ToString() + "&day=" + theday.ToString() + "&hour=" + theHour.ToString() + "&watchstart=" + watchstart.ToString() + "&watchstop=" + watchstop.ToString() + "&watchtotal=" + watchtotal.ToString() + "&iplocation=" + urllink;
+                            string apidatacollector = urllink +"admin/apidatacollect.php?showtitle=" + HttpUtility.UrlEncode(counttitle) + "&episode=" + HttpUtility.UrlEncode(videoname) + "&month=" + themonth.ToString() + "&date=" + thedate.ToString() + "&day=" + theday.ToString() + "&hour=" + theHour.ToString() + "&watchstart=" + watchstart.ToString() + "&watchstop=" + watchstop.ToString() + "&watchtotal=" + watchtotal.ToString() + "&iplocation=" + urllink;
                             string apidatatemplate = "";
                             using (WebClient wc = new WebClient())
                             {
@@ -609,7 +609,7 @@ public partial class MainPage : ContentPage
                         watchstop = (DateTime.Now.Minute)*60+DateTime.Now.Second; 
                         watchtotal = ((watchstop - watchstart)/60) + 1 ;
 
-                            string apidatacollector = urllink +"admin/apidatacollect.php?showtitle=" + counttitle + "&episode=" + videoname + "&month=" + themonth.ToString() + "&date=" + thedate.ToString() + "&day=" + theday.ToString() + "&hour=" + theHour.ToString() + "&watchstart=" + watchstart.ToString() + "&watchstop=" + watchstop.ToString() + "&watchtotal=" + watchtotal.ToString()+ "&iplocation=" + urllink;
+                            string apidatacollector = urllink +"admin/apidatacollect.php?showtitle=" + HttpUtility.UrlEncode(counttitle) + "&episode=" + HttpUtility.UrlEncode(videoname) + "&month=" + themonth.ToString() + "&date=" + thedate.ToString() + "&day=" + theday.ToString() + "&hour=" + theHour.ToString() + "&watchstart=" + watchstart.ToString() + "&watchstop=" + watchstop.ToString() + "&watchtotal=" + watchtotal.ToString()+ "&iplocation=" + urllink;
                             string apidatatemplate = "";
                             using (WebClient wc = new WebClient())
                             {
@@ -620,7 +620,7 @@ public partial class MainPage : ContentPage
         });        
 
         Thread.Sleep(1000); 
-        playertimer();
+        }
     }
 
     public void slidertimer(object sender, EventArgs e)

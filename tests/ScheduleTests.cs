@@ -10,6 +10,7 @@ public class ScheduleTests
     {
         Start();
         Do("tap schedule");
+        Until("Listtitle", titles => titles != "");
         var show = Show();
         int today = (int)DateTime.Now.DayOfWeek;
         Assert.EndsWith("DodgerBlue", Line(show, new[] { "sundaybtn", "mondaybtn", "tuesdaybtn", "wednesdaybtn", "thursdaybtn", "fridaybtn", "saturdaybtn" }[today]));
@@ -25,7 +26,9 @@ public class ScheduleTests
     {
         Start();
         Do("tap schedule");
+        Until("Listtitle", titles => titles != "");
         Do("tap mondaybtn");
+        Until("Listtitle", titles => titles.StartsWith("Gabi ng Kuwento"));
         var show = Show();
         Assert.Equal("[Mon] DodgerBlue", Line(show, "mondaybtn"));
         Assert.All(new[] { "sundaybtn", "tuesdaybtn", "wednesdaybtn", "thursdaybtn", "fridaybtn", "saturdaybtn" }, name => Assert.EndsWith("MediumBlue", Line(show, name)));
@@ -40,8 +43,11 @@ public class ScheduleTests
     {
         Start();
         Do("tap schedule");
+        Until("Listtitle", titles => titles != "");
         Do("tap mondaybtn");
+        Until("Listtitle", titles => titles.StartsWith("Gabi ng Kuwento"));
         Do("tap Listtitle 3");
+        Until("detailstitle", title => title != null);
         var show = Show();
         Assert.Equal("Kusina ni Lola", Line(show, "detailstitle"));
         Assert.Equal("2019", Line(show, "detailsyear"));
@@ -49,6 +55,23 @@ public class ScheduleTests
         Do("tap closedetails");
         Assert.Null(Line(Show(), "detailstitle"));
         Assert.Equal("", Home.FindByName<Label>("detailstitle").Text);
+    }
+
+    [Fact]
+    public void AShowWithoutDetailsAndAFailedDayLeaveTheAppRunning()
+    {
+        Start();
+        Do("tap schedule");
+        Until("Listtitle", titles => titles != "");
+        App.Platform.Loop.Invoke(() => Home.FindByName<ListView>("Listtitle").ItemsSource = new[] { "Lost Show" });
+        Do("tap Listtitle 0");
+        Wait(2);
+        var show = Show();
+        Assert.Equal((null, "[Close]"), (Line(show, "detailstitle"), Line(show, "closedetails"))); // open and blank
+        SetField("urllink", "https://talbelia.example/gone/");
+        Do("tap mondaybtn");
+        Wait(2);
+        Assert.Equal("", Do("yes")); // `yes` answers the open warning; with none open it is refused
     }
 
     [Fact]

@@ -5,10 +5,11 @@ using static Tests.App;
 
 namespace Tests;
 
-// The stand-in IMDb knows three titles of each row; the fetched showdata.json adds none to them.
+// The stand-in IMDb knows three titles of each row; the fetched showdata.json adds one to each and
+// holds a fourth show that the app doesn't list.
 public class ShowsTests
 {
-    static readonly string[] Recently = ["Harbor Lights", "Jeepney Days", "Rice Terraces"];
+    static readonly string[] Recently = ["First Lady", "Harbor Lights", "Jeepney Days", "Rice Terraces"];
 
     [Fact]
     public void RowsLoadWithTheUsersNameAndColours()
@@ -20,8 +21,8 @@ public class ShowsTests
         Start();
         var show = Show();
         Assert.Equal(Recently, Items(show, "RecentlyAiredShowsItem").Order());
-        Assert.Equal(["Monsoon Letter", "Second Bloom", "Signal Lost"], Items(show, "NewReleaseShowsItem").Order());
-        Assert.Equal(["Iron Lagoon", "Night Patrol", "Typhoon Run"], Items(show, "ActionMoviesItem").Order());
+        Assert.Equal(["Glory Days", "Monsoon Letter", "Second Bloom", "Signal Lost"], Items(show, "NewReleaseShowsItem").Order());
+        Assert.Equal(["Checkmate", "Iron Lagoon", "Night Patrol", "Typhoon Run"], Items(show, "ActionMoviesItem").Order());
         Assert.Equal("Ana Reyes", Line(show, "name"));
         Assert.Equal("https://dummyjson.com/icon/AnaReyes/128", Line(show, "image1"));
         Assert.Equal("[Sign out] DodgerBlue border White", Line(show, "signout_button"));
@@ -37,23 +38,25 @@ public class ShowsTests
         Assert.NotNull(Line(Show(), "RecentlyAiredShowsItem"));
     }
 
-    [Fact]
-    public void AShowInARowOpensItsDetailsPage()
+    // Selecting the show or tapping its poster; back on the main page, the rows are filled anew
+    // and the loading indicator is hidden.
+    [Theory]
+    [InlineData("select")]
+    [InlineData("tap")]
+    public void AShowInARowOpensItsDetailsPage(string command)
     {
         Start();
-        var first = Items(Show(), "RecentlyAiredShowsItem")[0];
-        Do("select RecentlyAiredShowsItem 0");
+        Do($"{command} RecentlyAiredShowsItem {Array.IndexOf(Items(Show(), "RecentlyAiredShowsItem"), "Rice Terraces")}");
         Assert.Equal("MainPage > DetailsPage", Until("pages", pages => pages.EndsWith("DetailsPage"), 3));
         var show = Show();
-        Assert.Equal(first, Line(show, "showtitle"));
-        Assert.Contains("IMDb: tt", show);
-        Assert.Equal(first switch
-        {
-            "Harbor Lights" => "https://talbelia.example/banners/harbor.jpg",
-            "Jeepney Days" => "https://talbelia.example/banners/jeepney.jpg",
-            _ => "https://images-na.ssl-images-amazon.com/images/I/41R-dKj7uUL.jpg" // no banner: the row's poster
-        }, Line(show, "banner"));
+        Assert.Equal("Rice Terraces", Line(show, "showtitle"));
+        Assert.Contains("IMDb: tt12741590", show);
+        Assert.Equal("https://images-na.ssl-images-amazon.com/images/I/41R-dKj7uUL.jpg", Line(show, "banner")); // no banner: the row's poster
         Do("back");
+        var loading = Home.FindByName<ActivityIndicator>("loading");
+        Until("pages", _ => !loading.IsVisible);
+        Assert.False(loading.IsVisible);
+        Assert.Equal(Recently, Items(Show(), "RecentlyAiredShowsItem").Order());
     }
 
     [Theory]

@@ -16,12 +16,20 @@ public class VideosTests
         Assert.Equal(samples, Items(show, "RecentVideosCarousel"));
     }
 
+    // TV5's playlist is missing from the stand-in, so its request fails with every key and the
+    // other channels' videos still show.
     [Fact]
     public void PlaceholdersAreSkippedAndAFailingKeyGivesWayToTheNext()
     {
         Start();
         SetField("YT_API_KEYS", new List<string> { "YOUR_YOUTUBE_API_KEY_1", "#", "test-key" });
-        App.Platform.Loop.Invoke(() => typeof(MainPage).GetMethod("LoadData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Home, null));
+        object atOnce = null;
+        App.Platform.Loop.Invoke(() =>
+        {
+            typeof(MainPage).GetMethod("LoadData", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(Home, null);
+            atOnce = Home.FindByName<ItemsView>("RecentVideosList").ItemsSource;
+        });
+        Assert.Equal("Sample Video 1", ((List<TalbeLia.Models.Video>)atOnce)[0].Title); // the requests don't hold the main thread
         string[] newest = ["Noontime games, Saturday", "Evening news digest", "Drama finale recap", "Game 3 highlights"];
         Assert.Equal(string.Join(" | ", newest), Until("RecentVideosList", videos => !videos.StartsWith("Sample"), 20));
         Assert.Equal(newest, Show().Split('\n').Where(line => line.StartsWith("FeaturedSection: ")).Select(line => line["FeaturedSection: ".Length..]));
