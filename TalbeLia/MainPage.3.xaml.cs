@@ -48,7 +48,6 @@ namespace TalbeLia
             // The GitHub contents API returns a JSON wrapper, not the file itself. The file body
             // is in its base64 "content" field, which ParseJson decodes.
             string json = await client.DownloadStringTaskAsync(@"https://api.github.com/repos/example-user/Project-Sample/contents/TalbeLia/Resources/showdata.json");
-            client.Dispose(); // Cleanup client
             return json;
         }
 
@@ -361,7 +360,6 @@ namespace TalbeLia
             // Navigate to DetailsPage
             if (Navigation != null)
             {
-                var title = imageButton.Source.ToString().Substring(6);
                 // The button shows the item's poster, so its address picks the item.
                 var cleantitle = ((UriImageSource)imageButton.Source).Uri.OriginalString;
 
