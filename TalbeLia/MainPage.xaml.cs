@@ -67,27 +67,24 @@ public partial class MainPage : ContentPage
         // Accepts a server certificate only when the platform reports no policy errors, so any
         // chain or name mismatch fails the request.
         ServicePointManager.ServerCertificateValidationCallback +=
-            new System.Net.Security.RemoteCertificateValidationCallback
-            (
-                delegate (object sender, X509Certificate cert, X509Chain chain, SslPolicyErrors sslPolicyErrors) { return sslPolicyErrors == SslPolicyErrors.None; }
-            );
+            delegate (object sender, X509Certificate cert, X509Chain chain, SslPolicyErrors sslPolicyErrors) { return sslPolicyErrors == SslPolicyErrors.None; };
 
             WebClient client = new WebClient ();
             string locationcheck = client.DownloadString(@"https://talbelia.example/codes/locationip.json");
-            Newtonsoft.Json.Linq.JArray jloaction = Newtonsoft.Json.Linq.JArray.Parse(locationcheck);
+            Newtonsoft.Json.Linq.JArray jlocation = Newtonsoft.Json.Linq.JArray.Parse(locationcheck);
             // Only the first address of the host is compared, so on a device with several
             // interfaces the choice between local and intl depends on list order.
             string checkip = System.Net.Dns.GetHostByName(System.Net.Dns.GetHostName()).AddressList[0].ToString();
 
             // Picks the base address for every later request; all API paths are appended to
             // urllink, so it must end with a slash.
-            if (checkip == (string)jloaction[0]["current"])
+            if (checkip == (string)jlocation[0]["current"])
             {
-                urllink = (string)jloaction[0]["local"];
+                urllink = (string)jlocation[0]["local"];
             }
             else
             {
-                urllink = (string)jloaction[0]["intl"];
+                urllink = (string)jlocation[0]["intl"];
             }
 
             
@@ -96,7 +93,6 @@ public partial class MainPage : ContentPage
             int theday = (int)DateTime.Now.DayOfWeek;
             int theHour = DateTime.Now.Hour;
             int theMinute = DateTime.Now.Minute;
-            int theSecond = DateTime.Now.Second;
             // The ad list is fetched for the current weekday (0 = Sunday) and hour; AdPlaycontrol
             // indexes it up to 41, so the server must return at least 42 entries.
             string adsrequest = (urllink + "admin/apiads.php?theday=" + theday.ToString() + "&thehour=" + theHour.ToString());
@@ -108,7 +104,6 @@ public partial class MainPage : ContentPage
             // This local hides the field of the same name, so the field stays empty and only this
             // constructor sees the parsed schedule.
             Newtonsoft.Json.Linq.JArray jshowsdata = Newtonsoft.Json.Linq.JArray.Parse (jresult);
-            Newtonsoft.Json.Linq.JToken jcount = jshowsdata.Count();
 
             // The schedule must hold at least three entries; fewer throws here and stops the page
             // from loading.
@@ -134,19 +129,17 @@ public partial class MainPage : ContentPage
             showtimer.Start();
 
             string sliderlink = urllink + "apislider.php";
-            string JSliderResult;
-            JSliderResult = client.DownloadString(sliderlink);
+            string JSliderResult = client.DownloadString(sliderlink);
             jsonSlider = Newtonsoft.Json.Linq.JArray.Parse (JSliderResult);
             imgSlider.Source = (string)jsonSlider[0]["slider"];
 
-            IDispatcherTimer timer2 = Application.Current.Dispatcher.CreateTimer();
-            timer2.Interval = TimeSpan.FromSeconds(5);
-            timer2.Tick += slidertimer;
-            timer2.Start();
+            IDispatcherTimer bannertimer = Application.Current.Dispatcher.CreateTimer();
+            bannertimer.Interval = TimeSpan.FromSeconds(5);
+            bannertimer.Tick += slidertimer;
+            bannertimer.Start();
 
             string rndlink = urllink + "apirndshowimg.php";
-            string JRndResult;
-            JRndResult = client.DownloadString(rndlink);
+            string JRndResult = client.DownloadString(rndlink);
             Newtonsoft.Json.Linq.JArray JRnd = Newtonsoft.Json.Linq.JArray.Parse (JRndResult);
 
             // The random show list must hold at least four entries.
@@ -167,24 +160,20 @@ public partial class MainPage : ContentPage
         int showday = (int)DateTime.Now.DayOfWeek;
         int showHour = DateTime.Now.Hour;
         int showMinute = DateTime.Now.Minute;
-        int showSecond = DateTime.Now.Second;
 
 
         WebClient client = new WebClient ();
 
         DateTime theclock = DateTime.Now;
 
-        TimeSpan time =  theclock-timeStarted;
-
         string formatdate = theclock.ToString("mm:ss");
 
         if ( reloadtime == formatdate)
         {
 
-        string currentshows2 = (urllink + "admin/apicurrentshowsdt.php"+"?day=" + showday.ToString() + "&hour=" + showHour.ToString() + "&min=" + showMinute.ToString());
-        string showresult = client.DownloadString (currentshows2);
+        string currentshows = (urllink + "admin/apicurrentshowsdt.php"+"?day=" + showday.ToString() + "&hour=" + showHour.ToString() + "&min=" + showMinute.ToString());
+        string showresult = client.DownloadString (currentshows);
         Newtonsoft.Json.Linq.JArray showdata = Newtonsoft.Json.Linq.JArray.Parse (showresult);
-        Newtonsoft.Json.Linq.JToken count2 = showdata.Count();
 
             img0.Source = (string)showdata[0]["imglink"];
             timebx0.Text = (string)showdata[0]["thehour"] + ":" + (string)showdata[0]["startmin"];
@@ -206,7 +195,6 @@ public partial class MainPage : ContentPage
         int theday = (int)DateTime.Now.DayOfWeek;
         int theHour = DateTime.Now.Hour;
         int theMinute = DateTime.Now.Minute;
-        int theSecond = DateTime.Now.Second;
         int theMonth = DateTime.Now.Month;
         int theDate = DateTime.Now.Day;
         if (playerframe.IsVisible == false)
@@ -214,12 +202,12 @@ public partial class MainPage : ContentPage
             DeviceDisplay.Current.KeepScreenOn = true;
 
 
-        WebClient webclient = new WebClient ();;
+        WebClient webclient = new WebClient ();
 
         // Seconds since the top of the hour, 0 to 3599; every ad window below is expressed on this
         // scale.
         int appendseconds = ((DateTime.Now.Minute)*60)+(DateTime.Now.Second);
-        starttime = ((DateTime.Now.Minute)*60)+(DateTime.Now.Second);
+        starttime = appendseconds;
         watchstart = appendseconds;
 
 
@@ -318,7 +306,6 @@ public partial class MainPage : ContentPage
         string advertisement = (urllink + "/admin/apiads.php");
         string adsdata = webclient.DownloadString(advertisement);
         Newtonsoft.Json.Linq.JArray jads = Newtonsoft.Json.Linq.JArray.Parse (adsdata);
-        Newtonsoft.Json.Linq.JToken jaddcount = jads.Count();
 
         // Opening in the middle of a break starts an ad at once instead of the show; the windows
         // match the ones handled in playertimer.
@@ -336,9 +323,9 @@ public partial class MainPage : ContentPage
             Adplayer.Play();
 
 
-                string adcountlink1 = urllink + "admin/adcounter.php?adtitle=";
+                string adcountlink = urllink + "admin/adcounter.php?adtitle=";
                 string adcontenttemplate = "";
-                string counteradurl = adcountlink1 + (string)adsarray[adnumber]["adtitle"] + "&adthemonth=" + System.DateTime.Now.Month.ToString() + "&adtheday=" + DateTime.Now.Day.ToString() + "&adthehour=" + System.DateTime.Now.Hour.ToString();
+                string counteradurl = adcountlink + (string)adsarray[adnumber]["adtitle"] + "&adthemonth=" + System.DateTime.Now.Month.ToString() + "&adtheday=" + DateTime.Now.Day.ToString() + "&adthehour=" + System.DateTime.Now.Hour.ToString();
 
                 using (WebClient wc = new WebClient())
                 {
@@ -387,7 +374,7 @@ public partial class MainPage : ContentPage
             // gives 27 + 1 = 28.
             watchtotal = ((watchstop - watchstart)/60) + 1 ;
 
-            string apidatacollector = urllink + "admin/apidatacollect.php?showtitle=" + HttpUtility.UrlEncode(counttitle) + "&episode=" + HttpUtility.UrlEncode(videoname) + "&month=" + theMonth.ToString() + "&date=" + theDate.ToString() + "&day=" + theday.ToString() + "&hour=" + theHour.ToString() + "&watchstart=" + watchstart.ToString() + "&watchstop=" + watchstop.ToString() + "&watchtotal=" + watchtotal.ToString() + "&iplocation=" + urllink +"&device=" + device.ToString() ;
+            string apidatacollector = urllink + "admin/apidatacollect.php?showtitle=" + HttpUtility.UrlEncode(counttitle) + "&episode=" + HttpUtility.UrlEncode(videoname) + "&month=" + theMonth.ToString() + "&date=" + theDate.ToString() + "&day=" + theday.ToString() + "&hour=" + theHour.ToString() + "&watchstart=" + watchstart.ToString() + "&watchstop=" + watchstop.ToString() + "&watchtotal=" + watchtotal.ToString() + "&iplocation=" + urllink +"&device=" + device ;
 
             string apidatatemplate = "";
             using (WebClient wc = new WebClient())
@@ -433,8 +420,6 @@ public partial class MainPage : ContentPage
 
         DateTime theclock = DateTime.Now;
 
-        TimeSpan time =  theclock-timeStarted;
-
         // Taken before dispatching, so the reload check uses the time of this tick even if the
         // dispatched work runs later.
         string formatdate = theclock.ToString("mm:ss");
@@ -447,7 +432,6 @@ public partial class MainPage : ContentPage
                 int theday = (int)DateTime.Now.DayOfWeek;
                 int theHour = DateTime.Now.Hour;
                 int theMinute = DateTime.Now.Minute;
-                int theSecond = DateTime.Now.Second;
                 int appendtime = ((DateTime.Now.Minute)*60)+(DateTime.Now.Second);
 
                 // One ad every 20 seconds inside each break: six in the two-minute breaks, nine in
@@ -553,7 +537,6 @@ public partial class MainPage : ContentPage
                     string nowplayingurl = urllink + "admin/nowplaying.php?day=" + theday.ToString() + "&hour=" + theHour.ToString();
                     string nowplayingdata = webclient.DownloadString(nowplayingurl);
                     Newtonsoft.Json.Linq.JArray nplaying = Newtonsoft.Json.Linq.JArray.Parse (nowplayingdata);
-                    Newtonsoft.Json.Linq.JToken count3 = nplaying.Count();
                     string showlength = (string) nplaying[0]["length"];
                     VSource = (string)nplaying[0]["videolink"];
                     starttime = (int)nplaying[0]["starttime"];
