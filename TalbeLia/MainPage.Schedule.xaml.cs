@@ -250,13 +250,13 @@ namespace TalbeLia
 			var btn=(Button)sender;
 			// CommandParameter carries the show title used for the details lookup. A null
 			// parameter would throw at ToString below.
-			object ss =btn.CommandParameter;
+			object title =btn.CommandParameter;
 			detailsframe.IsVisible=true;
 			using var WC = new System.Net.WebClient();
 			// EscapeDataString keeps titles containing spaces, '&' or '=' from breaking the query
 			// string.
 			JArray apidata;
-			try { apidata = JArray.Parse(await WC.DownloadStringTaskAsync("https://streamguide.example/admin/apidetails.php?showtitle="+Uri.EscapeDataString(ss.ToString()))); }
+			try { apidata = JArray.Parse(await WC.DownloadStringTaskAsync("https://streamguide.example/admin/apidetails.php?showtitle="+Uri.EscapeDataString(title.ToString()))); }
 			catch (System.Net.WebException) { await DisplayAlert("WARNING", "Please check your internet connection. ", "Cancel"); return; }
             // Only the first element of the response is used. An empty array leaves the panel,
             // already made visible, blank.
@@ -268,7 +268,7 @@ namespace TalbeLia
 			detailsdesc.Text=(string) apidata[0]["showdesc"];
 			
 		}
-		private async void detailsclose(object sender, EventArgs e){
+		private void detailsclose(object sender, EventArgs e){
 			detailsframe.IsVisible=false;
 			// Every details field is cleared on close, so the panel reopens blank rather than
 			// showing the previous show.
