@@ -64,7 +64,7 @@ namespace TalbeLia
             return JsonConvert.DeserializeObject<List<ShowData>>(decodedString);
         }
 
-        string showtitle;
+        string showid;
 
         //show titles
         string[] recentlytitle = new string[] {@"https://www.imdb.com/title/tt20608100/",@"https://www.imdb.com/title/tt12741590/",
@@ -73,7 +73,7 @@ namespace TalbeLia
         string[] newreleaseTitle = new string[] { @"https://www.imdb.com/title/tt31316980/", @"https://www.imdb.com/title/tt15920596/", @"https://www.imdb.com/title/tt26214576/", @"https://www.imdb.com/title/tt31249508/", @"https://www.imdb.com/title/tt27760158/", @"https://www.imdb.com/title/tt28237484/", @"https://www.imdb.com/title/tt18804826/", @"https://www.imdb.com/title/tt31149102/", @"https://www.imdb.com/title/tt30176542/", @"https://www.imdb.com/title/tt30273496/" };
         string[] actionTitle = new string[] { @"https://www.imdb.com/title/tt27962792/", @"https://www.imdb.com/title/tt26985312/", @"https://www.imdb.com/title/tt27526231/", @"https://www.imdb.com/title/tt26059534/", @"https://www.imdb.com/title/tt24627962/", @"https://www.imdb.com/title/tt18596794/", @"https://www.imdb.com/title/tt10870568/", @"https://www.imdb.com/title/tt31701422/", @"https://www.imdb.com/title/tt30321758/", @"https://www.imdb.com/title/tt26436329/", @"https://www.imdb.com/title/tt30556672/", @"https://www.imdb.com/title/tt28971396/" };
 
-        //show phospters
+        //show posters
         string[] recentlyposter = new string[] { @"https://st.depositphotos.com/1033677/1272/v/450/depositphotos_12724291-stock-illustration-silver-picture-frame-isolated-on.jpg", @"https://images-na.ssl-images-amazon.com/images/I/41R-dKj7uUL.jpg" ,
         @"https://www.muhlenberg.edu/media/contentassets/images/resources/vpaa/registrar/printing-web-graphics/stock_1200x600.jpg",
         @"https://i.ytimg.com/vi/_mNwL-P0M00/maxresdefault.jpg",@"https://i.ytimg.com/vi/TFnLaMr5N40/maxresdefault.jpg",
@@ -98,16 +98,16 @@ namespace TalbeLia
             {
                 string title = recentlytitle[i];
                 string sliceTitle = title.Substring(0, title.Length - 1);
-                // showtitle is a page field that each loop overwrites, so it only holds the id for
+                // showid is a page field that each loop overwrites, so it only holds the id for
                 // the current iteration.
-                showtitle = sliceTitle.Substring(27);
+                showid = sliceTitle.Substring(27);
                 try
                 {
                     // The poster is taken from the poster array at the same index as the title.
                     // Any exception from the lookups or that index drops only this title, logs it,
                     // and lets the loop continue.
                     var (poster, info, Episode, Status, toptitle, backposter) = Show.GetPosterBanner.GetPoster.Get(title);
-                    var infosettings = Show.GetInfo.GetInfoMain.Get(info, showtitle, Episode, Status);
+                    var infosettings = Show.GetInfo.GetInfoMain.Get(info, showid, Episode, Status);
                     combinedData.Add(new ShowData
                     {
                         title = title,
@@ -133,14 +133,14 @@ namespace TalbeLia
                 string sliceTitle = title.Substring(0, title.Length - 1);
                 // Same id slicing as the first row: trailing "/" removed, then the 27-character
                 // IMDb prefix skipped.
-                showtitle = sliceTitle.Substring(27);
+                showid = sliceTitle.Substring(27);
 
                 try
                 {
                     // The title and poster arrays are paired by index. A failure here skips this
                     // title only.
                     var (poster, info, Episode, Status, toptitle, backposter) = Show.GetPosterBanner.GetPoster.Get(title);
-                    var infosettings = Show.GetInfo.GetInfoMain.Get(info, showtitle, Episode, Status);
+                    var infosettings = Show.GetInfo.GetInfoMain.Get(info, showid, Episode, Status);
                     combinedData.Add(new ShowData
                     {
                         title = title,
@@ -166,14 +166,14 @@ namespace TalbeLia
                 string sliceTitle = title.Substring(0, title.Length - 1);
                 // Same id slicing as the first row: trailing "/" removed, then the 27-character
                 // IMDb prefix skipped.
-                showtitle = sliceTitle.Substring(27);
+                showid = sliceTitle.Substring(27);
 
                 try
                 {
                     // The title and poster arrays are paired by index. A failure here skips this
                     // title only.
                     var (poster, info, Episode, Status, toptitle, backposter) = Show.GetPosterBanner.GetPoster.Get(title);
-                    var infosettings = Show.GetInfo.GetInfoMain.Get(info, showtitle, Episode, Status);
+                    var infosettings = Show.GetInfo.GetInfoMain.Get(info, showid, Episode, Status);
                     combinedData.Add(new ShowData
                     {
                         title = title,
@@ -314,14 +314,14 @@ namespace TalbeLia
                 BindingContext = this;
 
                 // A missing key returns null through default(string).
-                string bgcoloroffline = (string)Preferences.Default.Get("bgcolor", default(string));
-                string textoffline = (string)Preferences.Default.Get("textcolor", default(string));
-                signout_button.BackgroundColor = Color.FromArgb(bgcoloroffline);
-                signout_button.BorderColor = Color.FromArgb(textoffline);
+                string bgcolor = Preferences.Default.Get("bgcolor", default(string));
+                string textcolor = Preferences.Default.Get("textcolor", default(string));
+                signout_button.BackgroundColor = Color.FromArgb(bgcolor);
+                signout_button.BorderColor = Color.FromArgb(textcolor);
                 signout_button.TextColor = Colors.White;
 
-                firstname = (string)Preferences.Default.Get("firstname", default(string));
-                lastname = (string)Preferences.Default.Get("lastname", default(string));
+                firstname = Preferences.Default.Get("firstname", default(string));
+                lastname = Preferences.Default.Get("lastname", default(string));
                 // First and last name are joined with no separator to form the avatar path.
                 image1.Source = $@"https://dummyjson.com/icon/{firstname}{lastname}/128";
                 name.Text = $"{firstname} {lastname}";
@@ -361,12 +361,12 @@ namespace TalbeLia
             if (Navigation != null)
             {
                 // The button shows the item's poster, so its address picks the item.
-                var cleantitle = ((UriImageSource)imageButton.Source).Uri.OriginalString;
+                var poster = ((UriImageSource)imageButton.Source).Uri.OriginalString;
 
                 var data = CombinedTitlesAndPosters();
                 foreach (var item in data)
                 {
-                    if (item.image == cleantitle)
+                    if (item.image == poster)
                     {
                         await Navigation.PushAsync(new DetailsPage(item));
                         break;
@@ -457,11 +457,8 @@ namespace TalbeLia
                 // The pattern match already rejects null, so an empty selection does not navigate.
                 if (RecentlyAiredShowsItem.SelectedItem is ShowData item)
                 {
-                    if (item != null)
-                    {
-                        // PushAsync is not awaited. The handler returns before the page is shown.
-                        Navigation.PushAsync(new DetailsPage(item));
-                    }
+                    // PushAsync is not awaited. The handler returns before the page is shown.
+                    Navigation.PushAsync(new DetailsPage(item));
                 }
 
             }
@@ -478,10 +475,7 @@ namespace TalbeLia
             {
                 if (NewReleaseShowsItem.SelectedItem is ShowData item)
                 {
-                    if (item != null)
-                    {
-                        Navigation.PushAsync(new DetailsPage(item));
-                    }
+                    Navigation.PushAsync(new DetailsPage(item));
                 }
             }
             else
@@ -497,10 +491,7 @@ namespace TalbeLia
             {
                 if (ActionMoviesItem.SelectedItem is ShowData item)
                 {
-                    if (item != null)
-                    {
-                        Navigation.PushAsync(new DetailsPage(item));
-                    }
+                    Navigation.PushAsync(new DetailsPage(item));
                 }
             }
             else
@@ -509,7 +500,7 @@ namespace TalbeLia
             }
         }
 
-        private void ImageButton_Clicked_1(object sender, EventArgs e)
+        private void RomanceButton_Clicked(object sender, EventArgs e)
         {
             // Exactly one of the four genre sections is visible after any of these buttons is
             // pressed.
@@ -518,7 +509,7 @@ namespace TalbeLia
             lgbtq.IsVisible = false;
             Horror.IsVisible = false;
         }
-        private void ImageButton_Clicked_2(object sender, EventArgs e)
+        private void ActionButton_Clicked(object sender, EventArgs e)
         {
             Action.IsVisible = true;
             Romance.IsVisible = false;
@@ -526,7 +517,7 @@ namespace TalbeLia
             Horror.IsVisible = false;
         }
 
-        private void ImageButton_Clicked_3(object sender, EventArgs e)
+        private void LgbtqButton_Clicked(object sender, EventArgs e)
         {
             Action.IsVisible = false;
             Romance.IsVisible = false;
@@ -534,7 +525,7 @@ namespace TalbeLia
             Horror.IsVisible = false;
         }
 
-        private void ImageButton_Clicked_4(object sender, EventArgs e)
+        private void HorrorButton_Clicked(object sender, EventArgs e)
         {
             Action.IsVisible = false;
             Romance.IsVisible = false;
