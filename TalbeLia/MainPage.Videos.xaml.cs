@@ -237,17 +237,17 @@ namespace TalbeLia
                     // The caller built the URL with the first key, so that text is swapped for the
                     // current key. If the URL lacks that exact text, it is sent unchanged.
                     string requestUrl = url.Replace($"key={YT_API_KEYS[0]}", $"key={apiKey}");
-                    var request = (HttpWebRequest)WebRequest.Create(requestUrl);
+                    var request = WebRequest.Create(requestUrl);
                     request.Method = "GET";
                     // The timeout is in milliseconds: 10 seconds per key, so five keys can take up
                     // to 50 seconds.
                     request.Timeout = 10000;
                     request.Headers.Add("Accept", "application/json");
                     request.Headers.Add("Referer", $"https://{DeviceInfo.Name}");
-                    request.Headers.Add("User-Agent", $"{DeviceInfo.Name}/" + $"{DeviceInfo.Manufacturer} " + $"{DeviceInfo.Version}/" + apiKey);
+                    request.Headers.Add("User-Agent", $"{DeviceInfo.Name}/{DeviceInfo.Manufacturer} {DeviceInfo.Version}/{apiKey}");
                     request.Credentials = CredentialCache.DefaultCredentials;
 
-                    using (var response = (HttpWebResponse)await request.GetResponseAsync())
+                    using (var response = await request.GetResponseAsync())
                     using (var stream = response.GetResponseStream())
                     using (var reader = new System.IO.StreamReader(stream))
                     {
